@@ -24,7 +24,7 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
         public ConfigHelper()
         {
             string path = System.Windows.Forms.Application.StartupPath;
-            path = path.Substring(0, path.LastIndexOf(@"\", StringComparison.Ordinal));
+            path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
             var configfilepath = Path.Combine(path, @"cfg\PathRout.xml");
             if (!File.Exists(configfilepath))
             {
