@@ -16,7 +16,7 @@ namespace AutoDoWork.Tests
         public readonly TextBox txtUser = new TextBox { Name = "txtUser" };
         public readonly TextBox txtPwd = new TextBox { Name = "txtPwd" };
         public readonly Button btnLogin = new Button { Name = "btnLogin" };
-        public readonly ManualResetEvent Shown_ = new ManualResetEvent(false);
+        public readonly ManualResetEvent WasShown = new ManualResetEvent(false);
         public readonly ManualResetEvent Clicked = new ManualResetEvent(false);
         public string TextsAtClick;
 
@@ -24,7 +24,7 @@ namespace AutoDoWork.Tests
         {
             Controls.Add(new Panel { Controls = { txtUser, txtPwd } });
             Controls.Add(btnLogin);
-            Shown += (s, e) => Shown_.Set();
+            Shown += (s, e) => WasShown.Set();
             btnLogin.Click += (s, e) => { TextsAtClick = txtUser.Text + "|" + txtPwd.Text; Clicked.Set(); };
         }
 
@@ -36,7 +36,7 @@ namespace AutoDoWork.Tests
             thread.IsBackground = true;
             thread.Start();
             created.WaitOne();
-            Assert.True(form.Shown_.WaitOne(10000));
+            Assert.True(form.WasShown.WaitOne(10000));
             return form;
         }
 
