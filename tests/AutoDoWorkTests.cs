@@ -48,12 +48,12 @@ namespace AutoDoWork.Tests
         private static readonly string ConfigFile =
             Path.Combine(Path.GetDirectoryName(Application.StartupPath), "cfg", "PathRout.xml");
 
-        private static void WriteConfig(string project, string route, string steps)
+        private static void WriteConfig(string steps)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile));
             File.WriteAllText(ConfigFile,
-                "<Rout><Paths><SelectedRoutPath><ProjectName>" + project + "</ProjectName><RoutPathName>" + route +
-                "</RoutPathName></SelectedRoutPath><Project name=\"P\"><RoutPath name=\"Other\"/>" +
+                "<Rout><Paths><SelectedRoutPath><ProjectName>P</ProjectName><RoutPathName>R</RoutPathName></SelectedRoutPath>" +
+                "<Project name=\"P\"><RoutPath name=\"Other\"/>" +
                 "<RoutPath name=\"R\">" + steps + "</RoutPath></Project></Paths></Rout>");
         }
 
@@ -62,7 +62,7 @@ namespace AutoDoWork.Tests
         [Fact]
         public void StartClickFillsTheSelectedRouteAndPressesItsButtonInOrder()
         {
-            WriteConfig("P", "R", string.Format(Step, "Input", "txtUser", "alice") +
+            WriteConfig(string.Format(Step, "Input", "txtUser", "alice") +
                                   string.Format(Step, "Input", "txtPwd", "secret") +
                                   string.Format(Step, "Button", "btnLogin", ""));
             var form = RouteTestForm.RunOnOwnThread();
@@ -77,7 +77,7 @@ namespace AutoDoWork.Tests
         [Fact]
         public void AStepWhoseControlNeverShowsUpStopsTheRoute()
         {
-            WriteConfig("P", "R", string.Format(Step, "Input", "txtUser", "alice") +
+            WriteConfig(string.Format(Step, "Input", "txtUser", "alice") +
                                   string.Format(Step, "Input", "txtMissing", "x") +
                                   string.Format(Step, "Button", "btnLogin", ""));
             var form = RouteTestForm.RunOnOwnThread();
@@ -92,7 +92,7 @@ namespace AutoDoWork.Tests
         [Fact]
         public void ConfigHelperReadsTheSelectedRouteAndItsSteps()
         {
-            WriteConfig("P", "R", "<!-- skipped -->" + string.Format(Step, "Input", "txtUser", "alice") +
+            WriteConfig("<!-- skipped -->" + string.Format(Step, "Input", "txtUser", "alice") +
                                   string.Format(Step, "Button", "btnLogin", ""));
             var helper = new ConfigHelper();
 
