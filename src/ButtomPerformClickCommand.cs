@@ -23,9 +23,12 @@ namespace AutoRequestToolEnCode.AutoDoWork
                 return Model.ExecuteState.Failure;
             }
 
-            // A control that matches the name but is not a Button throws InvalidCastException
-            // inside Invoke, which ends the whole run in AutoDoCmd.
-            form.Invoke(new Action(() => ((Button)ctrl[0]).PerformClick()));
+            // A control that matches the name but is not a Button counts as a failed attempt.
+            if (!(ctrl[0] is Button button))
+            {
+                return Model.ExecuteState.Failure;
+            }
+            form.Invoke(new Action(() => button.PerformClick()));
 
             return Model.ExecuteState.Successful;
         }

@@ -38,8 +38,8 @@ namespace AutoRequestToolEnCode.AutoDoWork
         }
 
         /// <summary>
-        /// Runs the commands in order. Any exception, including a configuration load failure or a
-        /// bad control cast inside a command, ends the whole run and is only logged.
+        /// Runs the commands in order. Any exception, including a configuration load failure, ends
+        /// the whole run and is only logged.
         /// </summary>
         public void AutoDoCmd()
         {

@@ -25,6 +25,10 @@ namespace AutoRequestToolEnCode.AutoDoWork
                     if (fm.GetType().ToString().Contains(formname))
                     {
                         backform = fm;
+                        // A form whose type name is exactly the requested name wins over one whose
+                        // name only contains it.
+                        if (fm.GetType().Name == formname)
+                            break;
                     }
                 }
             }

@@ -119,8 +119,9 @@ namespace AutoDoWork.Tests
         [Fact]
         public void ConfigHelperWritesAnEmptyDefaultFileWhenThereIsNone()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile));
-            File.Delete(ConfigFile);
+            // A first run has no cfg folder either.
+            if (Directory.Exists(Path.GetDirectoryName(ConfigFile)))
+                Directory.Delete(Path.GetDirectoryName(ConfigFile), true);
 
             var helper = new ConfigHelper();
 

@@ -38,8 +38,9 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
 
                 try
                 {
-                    // If saving fails, it is only logged, and the Load below then throws because
-                    // the file still does not exist.
+                    // The cfg folder may not exist yet on a first run. If saving still fails, it is
+                    // only logged, and the Load below then throws because the file does not exist.
+                    Directory.CreateDirectory(Path.Combine(path, "cfg"));
                     _xmlDoc.Save(configfilepath);
                 }
                 catch (Exception e)
@@ -153,8 +154,8 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
         }
 
         /// <summary>
-        /// Reads the route recorded under SelectedRoutPath. Any element that is missing leaves its
-        /// value null, and the later route lookup then rejects it as empty.
+        /// Reads the route recorded under SelectedRoutPath. Any element that is missing or empty
+        /// leaves its value null, and the later route lookup then rejects it as empty.
         /// </summary>
         public Model.SelectedNodeInfo GetRoutPathSelectedNode()
         {
@@ -167,14 +168,14 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
                 if (selectedRoutPathNode != null && selectedRoutPathNode.Count > 0)
                 {
                     // FirstChild is the element's text node. An empty element has no such node and
-                    // throws here.
-                    selectednodeinfo.RoutPathName = selectedRoutPathNode[0].FirstChild.Value;
+                    // leaves the value null.
+                    selectednodeinfo.RoutPathName = selectedRoutPathNode[0].FirstChild?.Value;
                 }
 
                 var selectedProjectNode = _xmlDoc.SelectNodes("Rout/Paths/SelectedRoutPath/ProjectName");
                 if (selectedProjectNode != null && selectedProjectNode.Count > 0)
                 {
-                    selectednodeinfo.ProjectName = selectedProjectNode[0].FirstChild.Value;
+                    selectednodeinfo.ProjectName = selectedProjectNode[0].FirstChild?.Value;
                 }
             }
             return selectednodeinfo;
