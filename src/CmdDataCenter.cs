@@ -55,7 +55,7 @@ namespace AutoRequestToolEnCode.AutoDoWork
 
                 // The shown commands only ever return Successful or Failure, so this initial value
                 // matters only when the list is empty.
-                var executeState = AutoRequestToolEnCode.AutoDoWork.Model.ExecuteState.Waitting;
+                var executeState = Model.ExecuteState.Waitting;
                 // One invoker is reused for every command, with the current command swapped in
                 // before each retry loop.
                 AutoActionInvoker autoActionInvoker = new AutoActionInvoker();

@@ -9,7 +9,7 @@ namespace AutoRequestToolEnCode.AutoDoWork
    /// </summary>
    public class InputControlCommand:IAutoActionCommand
     {
-        public AutoRequestToolEnCode.AutoDoWork.Model.InputContext InputContext;
+        public Model.InputContext InputContext;
         public Model.ExecuteState AutoExcute()
         {
             var form = PubMethod.SearchForm(InputContext.FormName);

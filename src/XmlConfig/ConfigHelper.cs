@@ -45,7 +45,7 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
                 }
                 catch (Exception e)
                 {
-                    FaDu.BaseUtils.Logger.Error(e.Message);
+                    Logger.Error(e.Message);
                 }
             }
 
@@ -61,8 +61,7 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
         /// <returns></returns>
         public XmlNodeList GetRoutePathConfigItems()
         {
-            XmlNodeList xmlNodeList = _xmlDoc.SelectNodes("Rout/Paths/Project");
-            return xmlNodeList;
+            return _xmlDoc.SelectNodes("Rout/Paths/Project");
         }
 
         /// <summary>
@@ -159,7 +158,7 @@ namespace AutoRequestToolEnCode.AutoDoWork.XmlConfig
         /// </summary>
         public Model.SelectedNodeInfo GetRoutPathSelectedNode()
         {
-            var selectednodeinfo = new AutoRequestToolEnCode.AutoDoWork.Model.SelectedNodeInfo();
+            var selectednodeinfo = new Model.SelectedNodeInfo();
             var  lastSelectedRoutPathNode = _xmlDoc.SelectNodes("Rout/Paths/SelectedRoutPath");
             if (lastSelectedRoutPathNode != null && lastSelectedRoutPathNode.Count > 0)
             {
